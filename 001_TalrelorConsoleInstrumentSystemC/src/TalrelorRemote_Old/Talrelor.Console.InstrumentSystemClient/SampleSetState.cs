@@ -1,0 +1,13 @@
+namespace Talrelor.DALLENOR
+{
+    /// <summary>
+    /// States of a sample set
+    /// </summary>
+    public enum SampleSetState
+    {
+        sampleSetIdle,
+        sampleSetRunning,
+        sampleSetPaused,
+        sampleSetStopped
+    }
+}
