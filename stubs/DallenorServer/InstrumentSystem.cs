@@ -12,7 +12,6 @@ namespace Talrelor.DALLENOR.Server
     public class InstrumentSystem : MarshalByRefObject, IInstrumentSystem, IInternalInstrumentSystem
     {
         private string commandLine;
-        private object remoteObject;
         private SystemState state = SystemState.systemNotInitialized;
         private string statusDetail = string.Empty;
         private List<string> errors = new List<string>();
@@ -49,7 +48,7 @@ namespace Talrelor.DALLENOR.Server
 
         public void InitializeRemote(object remoteObject)
         {
-            this.remoteObject = remoteObject;
+            // The stand-in reaches nothing through the remote object, as the client's own InitializeRemote
         }
 
         public void SetupMethod(string methodXml)
@@ -168,8 +167,10 @@ namespace Talrelor.DALLENOR.Server
             List<string> differences = new List<string>();
             foreach (string name in original.Elements().Concat(changed.Elements()).Select(element => element.Name.LocalName).Distinct())
             {
-                if (Values(original, name) != Values(changed, name))
-                    differences.Add(name + ": " + Values(original, name) + " -> " + Values(changed, name));
+                string originalValues = Values(original, name);
+                string changedValues = Values(changed, name);
+                if (originalValues != changedValues)
+                    differences.Add(name + ": " + originalValues + " -> " + changedValues);
             }
             return string.Join("; ", differences);
         }
