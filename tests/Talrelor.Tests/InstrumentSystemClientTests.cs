@@ -154,7 +154,11 @@ namespace Talrelor.Tests
             int numberOfBytes;
             byte[] data;
             client.GetData("PDA 254 nm", out numberOfBytes, out data);
-            client.Run(Method, "RunID=1");
+
+            // A command that fails is reported, not taken as done
+            Assert.ThrowsAny<System.Exception>(() => client.SetupMethod(Method));
+            Assert.ThrowsAny<System.Exception>(() => client.Run(Method, "RunID=1"));
+            Assert.ThrowsAny<System.Exception>(() => client.Stop());
 
             Assert.Equal(SystemState.systemNotInitialized, State(client));
             Assert.Equal(0, numberOfBytes);

@@ -103,7 +103,9 @@ namespace Talrelor.DALLENOR
                 instrumentSystem.SetupMethod(methodXml);
             }
             catch (Exception )
-            { }
+            {
+                throw;
+            }
         }
 
         /// <summary>
@@ -120,7 +122,9 @@ namespace Talrelor.DALLENOR
                 instrumentSystem.Run(method, runInformation);
             }
             catch (Exception)
-            { }
+            {
+                throw;
+            }
         }
 
         /// <summary>
@@ -134,7 +138,9 @@ namespace Talrelor.DALLENOR
                 instrumentSystem.Stop();
             }
             catch (Exception)
-            { }
+            {
+                throw;
+            }
         }
 
         /// <summary>
