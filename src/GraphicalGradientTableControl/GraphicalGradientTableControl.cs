@@ -182,8 +182,7 @@ namespace Talrelor.Console
             string zAxisLabelString = Resources.GetString("YAxisUnitsLabel");
 
             Font axisFont = new Font("Microsoft Sans Serif", 8.25f);            
-            Size stringSize = new Size();
-            stringSize = System.Drawing.Size.Ceiling(e.Graphics.MeasureString("0", axisFont));
+            Size stringSize = System.Drawing.Size.Ceiling(e.Graphics.MeasureString("0", axisFont));
             Rectangle xAxisMinRect = new Rectangle();
             xAxisMinRect.Width = stringSize.Width;
             xAxisMinRect.Height = stringSize.Height;
@@ -405,7 +404,7 @@ namespace Talrelor.Console
 
             if (this.gradientTableRowsSelectionStart != -1 && this.gradientTableRowsSelectionEnd != -1)
             {
-                float pixelsPerMinute = (float)plotRect.Width / GetGradientTableRunTime();
+                float pixelsPerMinute = plotRect.Width / GetGradientTableRunTime();
 
                 Rectangle stepRect = new Rectangle();
                 SolidBrush stepSolidBrush = new SolidBrush(Color.FromArgb(50, 0, 0, 0));
@@ -414,8 +413,8 @@ namespace Talrelor.Console
                 {
                     if (rowNumbers[timeCount] >= this.gradientTableRowsSelectionStart && rowNumbers[timeCount] <= this.gradientTableRowsSelectionEnd)
                     {
-                        float startTime = (float)times[timeCount - 1];
-                        float endTime = (float)times[timeCount];
+                        float startTime = times[timeCount - 1];
+                        float endTime = times[timeCount];
                         int startPixel = (int)(startTime * pixelsPerMinute);
                         int endPixel = (int)(endTime * pixelsPerMinute);
 
@@ -715,7 +714,7 @@ namespace Talrelor.Console
 
             float runTime = GetGradientTableRunTime();
             float timePerPixel = runTime / plotRect.Width;
-            float pixelsPerPercent = (float)plotRect.Height / 100.0f;
+            float pixelsPerPercent = plotRect.Height / 100.0f;
 
             for (int dataIndex = (int)PercentColumns.PercentColumnA; dataIndex < (int)PercentColumns.PercentColumnCount; dataIndex++)
             {
@@ -729,7 +728,7 @@ namespace Talrelor.Console
                 int postIndex = 0;
                 for (int xCount = 0; xCount <= plotRect.Width; xCount++)
                 {
-                    PointF plotPoint = new Point();
+                    PointF plotPoint = new PointF();
                     if (xCount == 0 || times.Count == 1)
                     {
                         plotPoint.X = plotRect.X + xCount;
