@@ -342,7 +342,7 @@ namespace Talrelor.Console
             accentPen.Add(new Pen(Color.FromArgb(53, 183, 62)));
             accentPen.Add(new Pen(Color.FromArgb(255, 255, 255)));
             accentPen.Add(new Pen(Color.FromArgb(0, 0, 0)));
-            accentPen[4].Width = 2;
+            accentPen[(int)PercentColumns.PercentColumnX].Width = 2;
 
             for (int dataIndex = (int)PercentColumns.PercentColumnA; dataIndex <= (int)PercentColumns.PercentColumnY; dataIndex++)
             {
