@@ -558,9 +558,7 @@ namespace Talrelor.DALLENOR
 
                 WDHCPServerSvcLib.IEthernetScan ethernetScan = (WDHCPServerSvcLib.IEthernetScan)Activator.CreateInstance(instrumentScanner);
  
-                string instrumentsInfo;
-
-                instrumentsInfo = ethernetScan.GetInstrumentList();
+                string instrumentsInfo = ethernetScan.GetInstrumentList();
 
                 XmlDocument xmlDocument = new XmlDocument();
 
